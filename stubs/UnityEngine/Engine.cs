@@ -189,7 +189,11 @@ namespace UnityEngine.SceneManagement
         // Awake on every script of an active object that has not had it, once the scene runs.
         internal static void Wake()
         {
-            foreach (MonoBehaviour script in running ? Live<MonoBehaviour>().Where(s => !s.awoken).ToList() : new List<MonoBehaviour>())
+            if (!running)
+            {
+                return;
+            }
+            foreach (MonoBehaviour script in Live<MonoBehaviour>().Where(s => !s.awoken).ToList())
             {
                 script.awoken = true;
                 script.Send("Awake");
