@@ -28,9 +28,11 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && GetKeyDown(KeyCode.Mouse0);
 
         // Fire1 is the left mouse button or left ctrl.
-        public static bool GetButton(string buttonName) => GetKey(KeyCode.Mouse0) || GetKey(KeyCode.LeftControl);
-        public static bool GetButtonDown(string buttonName) => GetButton(buttonName) && !(before.Contains(KeyCode.Mouse0) || before.Contains(KeyCode.LeftControl));
-        public static bool GetButtonUp(string buttonName) => !GetButton(buttonName) && (before.Contains(KeyCode.Mouse0) || before.Contains(KeyCode.LeftControl));
+        public static bool GetButton(string buttonName) => Fire1(held);
+        public static bool GetButtonDown(string buttonName) => Fire1(held) && !Fire1(before);
+        public static bool GetButtonUp(string buttonName) => !Fire1(held) && Fire1(before);
+
+        static bool Fire1(HashSet<KeyCode> keys) => keys.Contains(KeyCode.Mouse0) || keys.Contains(KeyCode.LeftControl);
 
         public static float GetAxis(string axisName)
         {

@@ -16,9 +16,9 @@ namespace UnityEngine
         internal Vector3 min => transform.position - extents;
         internal Vector3 max => transform.position + extents;
 
-        internal bool Overlaps(Vector3 lo, Vector3 hi)
+        internal bool Overlaps(Collider other)
         {
-            Vector3 a = min, b = max;
+            Vector3 a = min, b = max, lo = other.min, hi = other.max;
             return a.x < hi.x && b.x > lo.x && a.y < hi.y && b.y > lo.y && a.z < hi.z && b.z > lo.z;
         }
 
@@ -135,7 +135,7 @@ namespace UnityEngine
                 Vector3 before = body.transform.position;
                 body.transform.position = before + body.velocity * Time.deltaTime;
                 Collider own = body.GetComponent<Collider>();
-                foreach (Collider c in statics.Where(c => own != null && before.y >= c.max.y && own.Overlaps(c.min, c.max)))
+                foreach (Collider c in statics.Where(c => own != null && before.y >= c.max.y && own.Overlaps(c)))
                 {
                     Vector3 p = body.transform.position;
                     body.transform.position = new Vector3(p.x, c.max.y + own.extents.y, p.z);
