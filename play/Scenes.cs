@@ -111,14 +111,14 @@ public static class Scenes
 
         GameObject glock = Gun("Glock", hand, 0f, out ParticleSystem glockMuzzle);
         Add<AudioSource>(glock);
-        Pistol<Glock>(glock, glockMuzzle, 25f, 5f, ("damage", 10f), ("ReloadingTime", 1f), ("fireRate", 0.2f), ("BulletEjectionSpeed", 100f),
+        Pistol<Glock>(glock, glockMuzzle, 25f, 5f, ("damage", 10f), ("ReloadingTime", 1f), ("fireRate", 0.2f), ("BulletEjectionSpeed", 2f),
             ("DropMaxDistance", 20f), ("AmmoInMag", 12), ("BulletEjector", glockMuzzle.transform), ("BulletShellPrefab", shell),
             ("ShootingClip", shot), ("ReloadingClip", new AudioClip { name = "Reload" }));
         Pistol<Shotgun>(Gun("Shotgun", null, 2f, out ParticleSystem shotgunMuzzle), shotgunMuzzle, 50f, 10f, ("damage", 50f), ("ShootingRate", 0.5f),
             ("ReloadingTime", 1f), ("MaxDistance", 20f), ("AmmoInMag", 2), ("AllBullets", 10));
         GameObject mac = Gun("mac10", null, -2f, out ParticleSystem macMuzzle);
         Add<AudioSource>(mac);
-        Pistol<mac10>(mac, macMuzzle, 15f, 3f, ("fireRate", 0.1f), ("ReloadnigTime", 1.5f), ("MaxDistance", 20f), ("BulletEjectionSpeed", 100f),
+        Pistol<mac10>(mac, macMuzzle, 15f, 3f, ("fireRate", 0.1f), ("ReloadnigTime", 1.5f), ("MaxDistance", 20f), ("BulletEjectionSpeed", 2f),
             ("BulletShellPrefab", shell), ("AmmoInMag", 30), ("AllBullets", 60), ("ShootingClip", shot), ("BulletEjector", macMuzzle.transform));
 
         GameObject grenade = Make("Grenade").MakePrefab();

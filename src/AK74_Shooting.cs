@@ -12,7 +12,7 @@ public class AK74_Shooting : MonoBehaviour
 
     float nextShootingTime;
 
-    bool isShooting;
+    bool isShooting, isReloading;
 
     [SerializeField] private int AmmoInMag, currentBullets, AllBullets, ReloadnigTime;
 
@@ -22,6 +22,12 @@ public class AK74_Shooting : MonoBehaviour
         anim = GetComponent<Animator>();
         currentBullets = AmmoInMag;
         isShooting = true;
+    }
+
+    // Deactivating the object stops its reload coroutine, so the flag is cleared here.
+    private void OnDisable()
+    {
+        isReloading = false;
     }
 
     private void Update()
@@ -34,7 +40,7 @@ public class AK74_Shooting : MonoBehaviour
                 if (currentBullets == 0)
                 {
                     anim.SetBool("isShooting", false);
-                    if (!isShooting)
+                    if (!isShooting && !isReloading)
                     {
                         if (AllBullets >= AmmoInMag)
                         {
@@ -50,7 +56,7 @@ public class AK74_Shooting : MonoBehaviour
                     {
                         if (AllBullets > 0)
                         {
-                            if (!isShooting)
+                            if (!isShooting && !isReloading)
                             {
                                 StartCoroutine(StartReloading());
                                 return;
@@ -133,8 +139,10 @@ public class AK74_Shooting : MonoBehaviour
 
     IEnumerator StartReloading()
     {
+        isReloading = true;
         Debug.Log("Reloading");
         yield return new WaitForSeconds(ReloadnigTime);
         Reload();
+        isReloading = false;
     }
 }

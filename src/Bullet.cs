@@ -1,6 +1,6 @@
 /*
- * Push spawns a copy of the rb_bullet Rigidbody at this object's pose and sets its angular
- * velocity from this object's x position plus speed scaled by frame time.
+ * Push spawns a copy of the rb_bullet Rigidbody at this object's pose, sends it forward at speed
+ * and sets its angular velocity from this object's x position plus speed scaled by frame time.
  */
 using UnityEngine;
 
@@ -22,6 +22,7 @@ public class Bullet : MonoBehaviour
     public void Push()
     {
         Rigidbody Rigidbody_bullet = Instantiate(rb_bullet, transform.position, transform.rotation);
+        Rigidbody_bullet.velocity = transform.forward * speed;
         Rigidbody_bullet.angularVelocity = new Vector3(transform.position.x, 0, 0) + Vector3.right * speed * Time.deltaTime;
     }
 }

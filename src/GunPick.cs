@@ -37,8 +37,6 @@ public class GunPick : MonoBehaviour
     private void Check()
     {
         RaycastHit hit;
-        // When the ray hits nothing, the prompt, canPickUp and Weapon keep their values from the
-        // last hit.
         if(Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hit, distance))
         {
             if(hit.transform.tag == "Weapon")
@@ -52,6 +50,11 @@ public class GunPick : MonoBehaviour
                 PressEToPickUp.SetActive(false);
                 canPickUp = false;
             }
+        }
+        else
+        {
+            PressEToPickUp.SetActive(false);
+            canPickUp = false;
         }
     }
     private void PickUp()

@@ -33,6 +33,12 @@ public class Shotgun : MonoBehaviour
         currentBullets = AmmoInMag;
     }
 
+    // Deactivating the object stops its reload coroutine, so the flag is cleared here.
+    private void OnDisable()
+    {
+        isReloading = false;
+    }
+
     private void Update()
     {
         if (transform.parent != Gun)

@@ -116,7 +116,6 @@ public class WeaponPick : MonoBehaviour
     private void Check()
     {
         RaycastHit hit;
-        // When the ray hits nothing, canPick and Weapon keep their last values.
         if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hit, distance))
         {
             if (hit.transform.tag == "Weapon")
@@ -128,6 +127,10 @@ public class WeaponPick : MonoBehaviour
             {
                 canPick = false;
             }
+        }
+        else
+        {
+            canPick = false;
         }
     }
     private void Pick()

@@ -37,6 +37,12 @@ public class mac10 : MonoBehaviour
         isShooting = false;
     }
 
+    // Deactivating the object stops its reload coroutine, so the flag is cleared here.
+    private void OnDisable()
+    {
+        isReloading = false;
+    }
+
     private void Update()
     {
         if(transform.parent != Gun)
@@ -110,8 +116,8 @@ public class mac10 : MonoBehaviour
         audioSource.PlayOneShot(ShootingClip);
         isShooting = true;
 
-        GameObject Shell = Instantiate(BulletShellPrefab, BulletEjector.position, Quaternion.Euler(Random.Range(-10f, -45f), BulletEjector.rotation.y, BulletEjector.rotation.z));
-        Shell.GetComponent<Rigidbody>().velocity = Vector3.right * BulletEjectionSpeed * Time.deltaTime;
+        GameObject Shell = Instantiate(BulletShellPrefab, BulletEjector.position, Quaternion.Euler(Random.Range(-10f, -45f), BulletEjector.rotation.eulerAngles.y, BulletEjector.rotation.eulerAngles.z));
+        Shell.GetComponent<Rigidbody>().velocity = BulletEjector.right * BulletEjectionSpeed;
         Destroy(Shell, 1);
 
         RaycastHit hit;

@@ -25,6 +25,14 @@ public class WeaponTests
         Play("", "wait 2.1");
         Assert.Equal(30, Field<int>(ak, "currentBullets"));
         Assert.Equal(59, Field<int>(ak, "AllBullets"));
+        // One reload at a time: no other reload still waits to refill the next shots.
+        Play("Mouse0", "", "wait 2.1");
+        Assert.Equal(29, Field<int>(ak, "currentBullets"));
+
+        // Scrolled away, the reload stops; back in hand, the empty magazine reloads again.
+        Play(Repeat("Mouse0", 200));
+        Play("", "wait 1", "Scroll=0.1", "wait 2.1", "Scroll=0.1", "wait 2.1");
+        Assert.Equal(30, Field<int>(ak, "currentBullets"));
     }
 
     [Fact]
@@ -129,6 +137,13 @@ public class WeaponTests
         Play(Repeat("Mouse0", 200));
         Play("wait 1.6");
         Assert.Equal("30/29", Ammo());
+        // Put away during a reload, the gun reloads again once it is back.
+        Play("Mouse0", "", "R");
+        mac.gameObject.SetActive(false);
+        Play("wait 1.6");
+        mac.gameObject.SetActive(true);
+        Play("R", "wait 1.6");
+        Assert.Equal("30/28", Ammo());
         mac.AllBullets = 0;
         Play(Repeat("Mouse0", 200));
         Play("wait 2");
@@ -157,10 +172,14 @@ public class WeaponTests
     {
         Open("TestScene");
         Transform hand = Find("Hand").transform;
-        Play("E");
-        Assert.Null(Find("Spare AK74").transform.parent);
         Play(Repeat("MouseX=5", 3));
         Assert.True(Find("PressEToPickUp").activeSelf);
+        // Looking away to nothing within reach clears the prompt and the aimed gun.
+        Play(Repeat("MouseX=-5", 3));
+        Play("E");
+        Assert.False(Find("PressEToPickUp").activeSelf);
+        Assert.Null(Find("Spare AK74").transform.parent);
+        Play(Repeat("MouseX=5", 3));
         Play("E");
         GameObject spare = Find("Spare AK74");
         Assert.Equal(hand, spare.transform.parent);
@@ -197,6 +216,11 @@ public class WeaponTests
     {
         Open("SimpleLevel");
         Transform hand = Find("Gun").transform, keeper = Find("GunKeeper").transform;
+        // Aimed at, then looked away from, the Shotgun is out of reach.
+        Play(Repeat("MouseX=5", 3));
+        Play(Repeat("MouseX=-5", 3));
+        Play("E", "");
+        Assert.Null(Find("Shotgun").transform.parent);
         Play(Repeat("MouseX=5", 3));
         Play("E", "");
         Assert.Equal(hand, Find("Shotgun").transform.parent);
@@ -256,7 +280,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void BulletPushSpawnsACopySpinningByPositionAndSpeed()
+    public void BulletPushSpawnsACopySentForwardAndSpinningByPositionAndSpeed()
     {
         Program.Begin();
         GameObject round = new GameObject("Round").MakePrefab();
@@ -271,6 +295,7 @@ public class WeaponTests
         GameObject copy = Find("Round(Clone)");
         Assert.Equal(gun.transform.position, copy.transform.position);
         Assert.Equal(90f, copy.transform.rotation.eulerAngles.y, 3);
+        Assert.True(Vector3.Distance(new Vector3(50f, 0f, 0f), copy.GetComponent<Rigidbody>().velocity) < 0.001f);
         Assert.Equal(new Vector3(3f, 0f, 0f), copy.GetComponent<Rigidbody>().angularVelocity);
     }
 

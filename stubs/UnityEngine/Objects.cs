@@ -78,7 +78,16 @@ namespace UnityEngine
 
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public void SetActive(bool value) => activeSelf = value;
+        // A script that goes inactive loses its coroutines and gets OnDisable, as in Unity.
+        public void SetActive(bool value)
+        {
+            List<MonoBehaviour> live = SceneManager.Live<MonoBehaviour>().Where(s => s.awoken).ToList();
+            activeSelf = value;
+            foreach (MonoBehaviour script in live.Where(s => !s.gameObject.activeInHierarchy))
+            {
+                script.Disable();
+            }
+        }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
@@ -181,6 +190,12 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public void StartCoroutine(IEnumerator routine) => Resume(this, routine);
+
+        internal void Disable()
+        {
+            routines.RemoveAll(r => ReferenceEquals(r.owner, this));
+            Send("OnDisable");
+        }
 
         // Runs a message method of the script, public or private; an exception is logged and the
         // frame goes on, as in Unity.
