@@ -81,13 +81,16 @@ namespace UnityEngine
         // A script that goes inactive loses its coroutines and gets OnDisable, as in Unity.
         public void SetActive(bool value)
         {
-            List<MonoBehaviour> live = SceneManager.Live<MonoBehaviour>().Where(s => s.awoken).ToList();
+            List<MonoBehaviour> live = Scripts().Where(s => s.awoken && s.isActiveAndEnabled).ToList();
             activeSelf = value;
-            foreach (MonoBehaviour script in live.Where(s => !s.gameObject.activeInHierarchy))
+            foreach (MonoBehaviour script in live.Where(s => !s.isActiveAndEnabled))
             {
                 script.Disable();
             }
         }
+
+        // The scripts on this object and its children.
+        IEnumerable<MonoBehaviour> Scripts() => components.OfType<MonoBehaviour>().Concat(transform.Cast<Transform>().SelectMany(c => c.gameObject.Scripts()));
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
