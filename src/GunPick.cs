@@ -11,14 +11,14 @@ public class GunPick : MonoBehaviour
 {
     private GameObject currentWeapon;
     private GameObject Weapon;
-    private WeaponSwitcher weaponSwithcer;
+    private WeaponSwitcher weaponSwitcher;
     private float distance = 3f;
     private bool canPickUp = false;
     public GameObject PressEToPickUp;
 
     private void Awake()
     {
-        weaponSwithcer = GetComponent<WeaponSwitcher>();
+        weaponSwitcher = GetComponent<WeaponSwitcher>();
     }
     private void Update()
     {
@@ -71,7 +71,7 @@ public class GunPick : MonoBehaviour
         if (transform.GetChild(0).gameObject.activeSelf)
         {
             transform.GetChild(0).gameObject.SetActive(false);
-            weaponSwithcer.selectedWeapon = weaponSwithcer.selectedWeapon + 1;
+            weaponSwitcher.selectedWeapon = weaponSwitcher.selectedWeapon + 1;
         }
     }
     private void Drop()
