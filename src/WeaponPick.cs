@@ -229,8 +229,8 @@ public class WeaponPick : MonoBehaviour
         Destroy(effect, 1f);
         // Every collider within GrenadeRadius is checked; a body with several colliders in range
         // receives the force once per collider.
-        Collider[] collidersToDestroy = Physics.OverlapSphere(currentGrenade.transform.position, GrenadeRadius);
-        foreach (Collider nearbyObject in collidersToDestroy)
+        Collider[] nearbyColliders = Physics.OverlapSphere(currentGrenade.transform.position, GrenadeRadius);
+        foreach (Collider nearbyObject in nearbyColliders)
         {
             Rigidbody rigidbody = nearbyObject.GetComponent<Rigidbody>();
             if (rigidbody != null)
