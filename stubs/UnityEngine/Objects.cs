@@ -46,7 +46,7 @@ namespace UnityEngine
 
         internal static void DestroyDue(bool all)
         {
-            foreach (var d in doomed.Where(d => all || Time.time >= d.time - 0.001f).ToList())
+            foreach (var d in doomed.Where(d => all || Time.Reached(d.time)).ToList())
             {
                 doomed.Remove(d);
                 d.obj.Kill();
@@ -242,7 +242,7 @@ namespace UnityEngine
         // A coroutine goes on once Time.time reaches its wait, and ends with its object.
         internal static void RunCoroutines(bool clear)
         {
-            var due = routines.Where(r => clear || r.owner == null || Time.time >= r.time - 0.001f).ToList();
+            var due = routines.Where(r => clear || r.owner == null || Time.Reached(r.time)).ToList();
             routines.RemoveAll(due.Contains);
             foreach (var r in due.Where(r => !clear && r.owner != null))
             {
@@ -320,6 +320,9 @@ namespace UnityEngine
     {
         public static float deltaTime => 0.02f;
         public static float time { get; internal set; }
+
+        // Due at t, allowing for float error in the frame count times the step.
+        internal static bool Reached(float t) => time >= t - 0.001f;
     }
 
     public static class Debug
